@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Models.Strategies
+{
+    /// <summary>
+    /// ランダムのストラテジ
+    /// </summary>
+    public class RandomStrategy : MonoBehaviour
+    {
+    }
+}
