@@ -242,17 +242,17 @@ public class PatternSet
 
         for (var i = 0; i < 4; i++)
         {
-            w[Diag4 + indexOfWeight(grid, Diag4Points())] += s;
-            w[Diag5 + indexOfWeight(grid, Diag5Points())] += s;
-            w[Diag6 + indexOfWeight(grid, Diag6Points())] += s;
-            w[Diag7 + indexOfWeight(grid, Diag7Points())] += s;
-            w[Diag8 + indexOfWeight(grid, Diag8Points())] += s;
-            w[Horizontal2 + indexOfWeight(grid, Horizontal2Points())] += s;
-            w[Horizontal3 + indexOfWeight(grid, Horizontal3Points())] += s;
-            w[Horizontal4 + indexOfWeight(grid, Horizontal4Points())] += s;
-            w[Edge2x + indexOfWeight(grid, Edge2xPoints())] += s;
-            w[Corner2x5 + indexOfWeight(grid, Corner2x5Points())] += s;
-            w[Corner3x3 + indexOfWeight(grid, Corner3x3Points())] += s;
+            wp[Diag4 + indexOfWeight(grid, Diag4Points())] += s;
+            wp[Diag5 + indexOfWeight(grid, Diag5Points())] += s;
+            wp[Diag6 + indexOfWeight(grid, Diag6Points())] += s;
+            wp[Diag7 + indexOfWeight(grid, Diag7Points())] += s;
+            wp[Diag8 + indexOfWeight(grid, Diag8Points())] += s;
+            wp[Horizontal2 + indexOfWeight(grid, Horizontal2Points())] += s;
+            wp[Horizontal3 + indexOfWeight(grid, Horizontal3Points())] += s;
+            wp[Horizontal4 + indexOfWeight(grid, Horizontal4Points())] += s;
+            wp[Edge2x + indexOfWeight(grid, Edge2xPoints())] += s;
+            wp[Corner2x5 + indexOfWeight(grid, Corner2x5Points())] += s;
+            wp[Corner3x3 + indexOfWeight(grid, Corner3x3Points())] += s;
             grid = Rotate(grid);
         }
 
