@@ -74,12 +74,7 @@ public class JobTests
         Assert.True(RunUntil(() => LineCount(path) > before, 60));
         var record = File.ReadAllLines(path)[before];
         Assert.Matches("^[012]{64}$", record);
-        var grid = new TileType[8, 8];
-        for (int i = 0; i < 64; i++)
-        {
-            grid[i / 8, i % 8] = (TileType)(record[i] - '0');
-        }
-        Assert.True(new Player(false, TileType.Black, ThinkType.NegaMaxThink).HasUniqueAnswer(grid));
+        Assert.True(new Player(false, TileType.Black, ThinkType.NegaMaxThink).HasUniqueAnswer(FromRecord(record)));
     }
 
     [Fact]
@@ -92,12 +87,7 @@ public class JobTests
         var line = File.ReadAllLines(path)[before].Split(',');
         Assert.Matches("^[012]{64}$", line[0]);
         Assert.Equal(8, line[0].Count(cell => cell == '0'));
-        var grid = new TileType[8, 8];
-        for (int i = 0; i < 64; i++)
-        {
-            grid[i / 8, i % 8] = (TileType)(line[0][i] - '0');
-        }
-        Assert.Equal(new Player(false, TileType.Black, ThinkType.NegaMaxThink).GetResult(grid).ToString(), line[1]);
+        Assert.Equal(new Player(false, TileType.Black, ThinkType.NegaMaxThink).GetResult(FromRecord(line[0])).ToString(), line[1]);
     }
 
     [Fact]
@@ -125,6 +115,7 @@ public class JobTests
     public void TimerCountsDownSendsOnceAndPauses()
     {
         Engine.Objects.Clear();
+        Program.Frame();
         var down = new GameObject("Down");
         var downLabel = down.AddComponent<UILabel>();
         var timer = down.AddComponent<System.Timer>();

@@ -48,12 +48,7 @@ public class RuleTests
     public void EveryLevelReturnsALegalMoveOrAPass()
     {
         var opening = ToGrid(E8, E8, "...B....", "...BB...", "...BW...", E8, E8, E8);
-        var problem = ProblemMaster.Get(1).hashBoard;
-        var endgame = new TileType[8, 8];
-        for (int i = 0; i < 64; i++)
-        {
-            endgame[i / 8, i % 8] = (TileType)(problem[i] - '0');
-        }
+        var endgame = FromRecord(ProblemMaster.Get(1).hashBoard);
         foreach (var level in new[] { ComLevel.Level1, ComLevel.Level2, ComLevel.Level3 })
         {
             var white = new Player(true, TileType.White, ThinkType.NegaMaxThink) { Level = level };

@@ -82,6 +82,19 @@ static class SceneHelper
     }
 
     /// <summary>
+    /// The grid of a 64-character record of '0', '1' and '2', as the generators write it.
+    /// </summary>
+    public static TileType[,] FromRecord(string record)
+    {
+        var grid = new TileType[Board.size, Board.size];
+        for (int i = 0; i < record.Length; i++)
+        {
+            grid[i / Board.size, i % Board.size] = (TileType)(record[i] - '0');
+        }
+        return grid;
+    }
+
+    /// <summary>
     /// Puts discs on the scene's tiles, B and W, the rest empty.
     /// </summary>
     public static void SetPosition(GameObject[,] tileMatrix, params string[] rows)
