@@ -68,17 +68,12 @@ static class SceneHelper
         return GameObject.Find(name) != null;
     }
 
+    /// <summary>
+    /// The grid of rows of B, W and '.' for an empty square.
+    /// </summary>
     public static TileType[,] ToGrid(params string[] rows)
     {
-        var grid = new TileType[Board.size, Board.size];
-        for (int r = 0; r < Board.size; r++)
-        {
-            for (int c = 0; c < Board.size; c++)
-            {
-                grid[r, c] = rows[r][c] == 'B' ? TileType.Black : rows[r][c] == 'W' ? TileType.White : TileType.Empty;
-            }
-        }
-        return grid;
+        return FromRecord(string.Concat(rows).Replace('.', '0').Replace('B', '1').Replace('W', '2'));
     }
 
     /// <summary>
