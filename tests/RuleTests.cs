@@ -136,6 +136,7 @@ public class RuleTests
     [Fact]
     public void ReadWithNoKifuFileThrows()
     {
+        Directory.CreateDirectory(Application.persistentDataPath + "/storage");
         File.Delete(Application.persistentDataPath + "/storage/kifu.txt");
         Assert.ThrowsAny<IOException>(() => PatternSet.Read());
     }
