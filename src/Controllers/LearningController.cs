@@ -13,7 +13,7 @@ namespace Controllers
         Player player = new Player(false,TileType.Black, ThinkType.NegaMaxThink);
 
         // リソース置き場 
-        public static string storagePath = Application.persistentDataPath + "/storage";
+        public static string storagePath { get { return Application.persistentDataPath + "/storage"; } }
 
         public static string ToRecord(TileType[,] grid)
         {
