@@ -52,7 +52,9 @@ public class RuleTests
         foreach (var level in new[] { ComLevel.Level1, ComLevel.Level2, ComLevel.Level3 })
         {
             var white = new Player(true, TileType.White, ThinkType.NegaMaxThink) { Level = level };
-            var move = white.ChoicePosition(Board.CopyBoard(opening), 2);
+            var start = Board.CopyBoard(opening);
+            var move = white.ChoicePosition(opening, 2);
+            Assert.Equal(start.Cast<TileType>(), opening.Cast<TileType>());
             Assert.True(Board.Reverse(ref opening, move.r, move.c, TileType.White));
             var black = new Player(true, TileType.Black, ThinkType.NegaMaxThink) { Level = level };
             move = black.ChoicePosition(Board.CopyBoard(endgame), 57);
@@ -68,7 +70,8 @@ public class RuleTests
         var more = ToGrid(".WBBBBBB", B8, B8, B8, B8, B8, B8, B8);
         var even = ToGrid(".WBBBBBB", B8, B8, B8, W8, W8, W8, W8);
         var twoWins = ToGrid(".WBWWWWW", W8, W8, W8, W8, W8, W8, "WWWWWBW.");
-        Assert.Equal(1, Black().GetResult(Board.CopyBoard(fewer)));
+        Assert.Equal(1, Black().GetResult(fewer));
+        Assert.Equal(TileType.Empty, fewer[0, 0]);
         Assert.Equal(-1, Black().GetResult(Board.CopyBoard(more)));
         Assert.Equal(0, Black().GetResult(Board.CopyBoard(even)));
         Assert.True(Black().HasUniqueAnswer(fewer));

@@ -452,7 +452,7 @@ namespace Models
             {
                 path[i] = PassCoord;
             }
-            AlphaBeta(grid, color, depth, -INF, INF);
+            AlphaBeta(Board.CopyBoard(grid), color, depth, -INF, INF);
             return path[depth];
         }
 
@@ -465,7 +465,7 @@ namespace Models
         {
             // Searches 15 plies from grid and reports only the sign of the value.
             var depth = 15;
-            var score = AlphaBeta(grid, color, depth, -INF, INF);
+            var score = AlphaBeta(Board.CopyBoard(grid), color, depth, -INF, INF);
             if (score > 0)
             {
                 return 1;
