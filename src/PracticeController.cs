@@ -344,8 +344,9 @@ public class PracticeController : MonoBehaviour {
 
         // GameOver判定
         TileType[,] grid = ToGrid();
-        if (Board.IsFinished(grid) || Board.IsOneColor(grid))
+        if (!IsGameOver && (Board.IsFinished(grid) || Board.IsOneColor(grid)))
         {
+            IsGameOver = true;
             gameOverPanel.ShowResult(GetBattleResult());
         }
 
