@@ -287,12 +287,12 @@ public class PatternSet
         return y;
     }
 
-    public static void Read()
+    public static float[] Read()
     {
         // FileInfo.OpenRead throws if the file is missing. Each line holds 64 cell characters, a
         // comma, then the integer target.
         var db = new System.IO.FileInfo(Application.persistentDataPath + "/storage/kifu.txt");
-        System.IO.StreamReader stream = new System.IO.StreamReader(db.OpenRead());
+        using System.IO.StreamReader stream = new System.IO.StreamReader(db.OpenRead());
         int count = 0;
         float[] w = new float[TotalSize];
         while (stream.Peek() != -1)
@@ -321,5 +321,6 @@ public class PatternSet
         }
 
         stream.Close();
+        return w;
     }
 }

@@ -94,21 +94,26 @@ public class JobTests
     public void PatternSetReadLearnsFromTheFirstElevenKifuLines()
     {
         Directory.CreateDirectory(Application.persistentDataPath + "/storage");
-        var record = LearningController.ToRecord(ToGrid(
-            "........", "BBBBWWWW", "BBBBWWWW", "BBBBWWWW", "BBBBWWWW", "BBBBWWWW", "WWWWBBBB", "WWWWBBBB"));
+        var grid = ToGrid(
+            "........", "BBBBWWWW", "BBBBWWWW", "BBBBWWWW", "BBBBWWWW", "BBBBWWWW", "WWWWBBBB", "WWWWBBBB");
+        var record = LearningController.ToRecord(grid);
         File.WriteAllLines(Application.persistentDataPath + "/storage/kifu.txt", Enumerable.Repeat(record + ",1", 12));
         var output = new StringWriter();
         var console = Console.Out;
         Console.SetOut(output);
+        float[] learned;
         try
         {
-            PatternSet.Read();
+            learned = PatternSet.Read();
         }
         finally
         {
             Console.SetOut(console);
         }
         Assert.Equal(11, output.ToString().Split('\n').Count(l => l == "System.Single[]"));
+        var expected = new float[PatternSet.TotalSize];
+        for (var i = 0; i < 11; i++) expected = PatternSet.Learn(grid, 1, expected);
+        Assert.Equal(expected, learned);
     }
 
     [Fact]
