@@ -134,13 +134,13 @@ public class PatternSet
     /// </summary>
     public static TileType[,] Rotate(TileType[,] grid)
     {
-        var rotated = grid.GetLength(0);
-        TileType[,] result = new TileType[rotated, rotated];
-        for (var r = 0; r < rotated; r++)
+        var size = grid.GetLength(0);
+        TileType[,] result = new TileType[size, size];
+        for (var r = 0; r < size; r++)
         {
-            for (var c = 0; c < rotated; c++)
+            for (var c = 0; c < size; c++)
             {
-                result[r, c] = grid[rotated - 1 - c, r];
+                result[r, c] = grid[size - 1 - c, r];
             }
         }
         return result;

@@ -322,14 +322,14 @@ public class PracticeController : MonoBehaviour {
     /// </summary>
     private bool ShowReversablePoints()
     {
-        bool isAnim = true;
+        bool isNothingToPut = true;
         // 置ける場所
         for (int r = 0; r < Board.size; r++) {
             for (int c = 0; c < Board.size; c++) {
                 if (IsEmpty(r, c) && Reverse(r, c, ControllablePlayer.color))
                 {
                     GetSprite(r, c).color = new Color(1, 1, 0, 0.1f);
-                    isAnim = false;
+                    isNothingToPut = false;
                 }
                 else if (IsEmpty(r, c))
                 {
@@ -353,7 +353,7 @@ public class PracticeController : MonoBehaviour {
         // ゲーム画面のコマ数を切り替える
         boardPanel.SetNumBlack(GetNum(ReversiSpriteName.BlackDisc));
         boardPanel.SetNumWhite(GetNum(ReversiSpriteName.WhiteDisc));
-        return isAnim;
+        return isNothingToPut;
     }
 
     /// <summary>

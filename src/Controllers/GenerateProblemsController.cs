@@ -97,9 +97,9 @@ namespace Controllers
                 var fromC = UnityEngine.Random.Range(0, Board.size);
                 var toR = UnityEngine.Random.Range(0, Board.size);
                 var toC = UnityEngine.Random.Range(0, Board.size);
-                var num = grid [fromR, fromC];
+                var tile = grid [fromR, fromC];
                 grid [fromR, fromC] = grid [toR, toC];
-                grid[toR, toC] = num;
+                grid[toR, toC] = tile;
             }
             return grid;
         }

@@ -53,9 +53,9 @@ namespace System
                 isEnd = true;
             }
             int seconds = (int) time;
-            int mSeconds = (int) ((time - seconds) * 10);
+            int tenths = (int) ((time - seconds) * 10);
             // 12.37 seconds shows as "12'3".
-            label.text = seconds.ToString("00") + "'" + mSeconds.ToString("0");
+            label.text = seconds.ToString("00") + "'" + tenths.ToString("0");
         }
 
         /// <summary>
