@@ -72,7 +72,7 @@ public class PatternSet
     static List<LatticePoint> HorizontalPoints(int r)
     {
         List<LatticePoint> points = new List<LatticePoint>();
-        for (var c = 0; c < 8; c++) points.Add(new LatticePoint(r, c));
+        for (var c = 0; c < Board.size; c++) points.Add(new LatticePoint(r, c));
         return points;
     }
     public static List<LatticePoint> Horizontal2Points()
@@ -96,7 +96,7 @@ public class PatternSet
         List<LatticePoint> points = new List<LatticePoint>();
 
         points.Add(new LatticePoint(1, 1));
-        for (var c = 0; c < 8; c++) points.Add(new LatticePoint(0, c));
+        for (var c = 0; c < Board.size; c++) points.Add(new LatticePoint(0, c));
         points.Add(new LatticePoint(1, 6));
         return points;
     }
