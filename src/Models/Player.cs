@@ -407,7 +407,7 @@ namespace Models
             {
                 path[i] = PassCoord;
             }
-            var score = AlphaBeta(Board.CopyBoard(grid), color, depth, -INF, INF);
+            AlphaBeta(Board.CopyBoard(grid), color, depth, -INF, INF);
             return path[depth];
         }
 
@@ -424,7 +424,7 @@ namespace Models
             {
                 path[i] = PassCoord;
             }
-            var score = AlphaBeta(Board.CopyBoard(grid), color, depth, -INF, INF);
+            AlphaBeta(Board.CopyBoard(grid), color, depth, -INF, INF);
             return path[depth];
         }
 
@@ -488,7 +488,7 @@ namespace Models
             // there; the result is true only when exactly one move qualifies.
             var depth = maxDepth = 15;
             numAnswer = 0;
-            var score = MiniMax(Board.CopyBoard(grid), color, depth);
+            MiniMax(Board.CopyBoard(grid), color, depth);
             return numAnswer == 1;
         }
 

@@ -30,8 +30,7 @@ namespace Statistics
             var e = Prob(ownRating, opponentRating);
             // K = 32 scales the change, and the cast truncates toward zero. A win (score 1) in
             // that match gives 1200 + 32 * 0.76 ≈ 1224.
-            var g = (int)(ownRating + K * (score - e));
-            return g;
+            return (int)(ownRating + K * (score - e));
         }
         private static int GetNewRating(float s, float e, int rating)
         {
