@@ -10,7 +10,7 @@ using Xunit;
 using static SceneHelper;
 
 /// <summary>
-/// Jobs 2 to 11: the Battle scene, driven as a person drives it from the start.
+/// The Battle scene, driven as a person drives it from the start.
 /// </summary>
 public class BattleJobTests
 {

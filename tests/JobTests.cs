@@ -10,7 +10,7 @@ using Xunit;
 using static SceneHelper;
 
 /// <summary>
-/// Jobs 1 and 12 to 18: the title, practice, the two generators, and the pieces no scene uses.
+/// The title, practice, the two generators, and the pieces no scene uses.
 /// </summary>
 public class JobTests
 {
